@@ -1,0 +1,103 @@
+/* Stand-in for Windows' user32.dll (built as libuser32.so): the window-message calls the
+ * notifier makes, on an X display. Mono's Windows Forms turns a ClientMessage of type
+ * _SWF_PostMessageAtom into a message for the window's WndProc. */
+#include <X11/Xlib.h>
+#include <pthread.h>
+
+#define HWND_BROADCAST 0xFFFF
+
+static Display *display;
+static pthread_mutex_t lock = PTHREAD_MUTEX_INITIALIZER;
+
+static Display *open_display(void)
+{
+    if (!display) {
+        XInitThreads();
+        display = XOpenDisplay(NULL);
+    }
+    return display;
+}
+
+/* The same id for the same name in every process on the display. */
+unsigned int RegisterWindowMessage(const char *name)
+{
+    unsigned int id = 0;
+    pthread_mutex_lock(&lock);
+    if (open_display())
+        id = 0xC000 + (XInternAtom(display, name, False) & 0x3FFF);
+    pthread_mutex_unlock(&lock);
+    return id;
+}
+
+static void post(Window window, Atom type, unsigned int msg, long wParam, long lParam)
+{
+    XEvent event = {0};
+    event.xclient.type = ClientMessage;
+    event.xclient.window = window;
+    event.xclient.message_type = type;
+    event.xclient.format = 32;
+    event.xclient.data.l[0] = (long)window;
+    event.xclient.data.l[1] = msg;
+    event.xclient.data.l[2] = wParam;
+    event.xclient.data.l[3] = lParam;
+    XSendEvent(display, window, False, 0, &event);
+}
+
+static void broadcast(Window parent, Atom type, unsigned int msg, long wParam, long lParam)
+{
+    Window root, up, *children = NULL;
+    unsigned int count = 0;
+    if (!XQueryTree(display, parent, &root, &up, &children, &count))
+        return;
+    for (unsigned int i = 0; i < count; i++) {
+        post(children[i], type, msg, wParam, lParam);
+        broadcast(children[i], type, msg, wParam, lParam);
+    }
+    if (children)
+        XFree(children);
+}
+
+int PostMessage(int hWnd, unsigned int msg, long wParam, long lParam)
+{
+    int ok = 0;
+    pthread_mutex_lock(&lock);
+    if (open_display()) {
+        Atom type = XInternAtom(display, "_SWF_PostMessageAtom", False);
+        if (hWnd == HWND_BROADCAST)
+            broadcast(DefaultRootWindow(display), type, msg, wParam, lParam);
+        else
+            post((Window)(unsigned int)hWnd, type, msg, wParam, lParam);
+        XSync(display, False);
+        ok = 1;
+    }
+    pthread_mutex_unlock(&lock);
+    return ok;
+}
+
+/* Class longs kept per window: a get returns what was set for that window. */
+static struct { void *hwnd; int index; int value; } longs[64];
+static int longCount;
+
+int GetClassLong(void *hwnd, int index)
+{
+    for (int i = 0; i < longCount; i++)
+        if (longs[i].hwnd == hwnd && longs[i].index == index)
+            return longs[i].value;
+    return 0;
+}
+
+int SetClassLong(void *hwnd, int index, int value)
+{
+    int i, old = GetClassLong(hwnd, index);
+    for (i = 0; i < longCount; i++)
+        if (longs[i].hwnd == hwnd && longs[i].index == index)
+            break;
+    if (i == longCount && longCount < 64)
+        longCount++;
+    if (i < longCount) {
+        longs[i].hwnd = hwnd;
+        longs[i].index = index;
+        longs[i].value = value;
+    }
+    return old;
+}
