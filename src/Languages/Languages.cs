@@ -59,7 +59,7 @@ namespace Languages
 
         /// <summary>
         /// A drive-letter path such as "D:\x.xml" (':' at position 1) is returned as is. Any other
-        /// path is taken relative to the folder of the running executable, e.g.
+        /// path is taken relative to the folder of the program's own executable, e.g.
         /// "languages\LanguagesList.xml" beside "C:\App\n.exe" becomes
         /// "C:\App\languages\LanguagesList.xml".
         /// </summary>
@@ -71,8 +71,8 @@ namespace Languages
                 return languageFile;
             }
             string fileName = languageFile;
-            fileName = Process.GetCurrentProcess().MainModule.FileName; // This is your app
-            int index = fileName.LastIndexOf('\\');
+            fileName = Application.ExecutablePath; // This is your app
+            int index = fileName.LastIndexOf(Path.DirectorySeparatorChar);
             if (index >= 0)
             {
                 fileName = fileName.Substring(0, index + 1);
