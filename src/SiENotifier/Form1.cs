@@ -44,6 +44,7 @@ namespace SiENotifier
     Factory<string, BaloonMessageBase> factory;
 
     delegate void StopMeDelegate();
+    delegate void ProcessNotificationDelegate(string szMessage);
 
     private Mutex m_applicationMutex = null;
 
@@ -243,7 +244,7 @@ namespace SiENotifier
         /// Deliver baloon message if no error occured !
         /// 
         BMTrustedDevice message = new BMTrustedDevice();
-        message.ShowMessage(ref notifyIcon1, null);
+        BeginInvoke(new MethodInvoker(delegate { message.ShowMessage(ref notifyIcon1, null); }));
       }
     }
 
@@ -251,6 +252,19 @@ namespace SiENotifier
     {
       replyHGlobal = new IntPtr();
       replySizeBytes = 0;
+      ProcessNotification(szMessage);
+      return 0;
+    }
+
+    /// The pipe server calls back on its own thread; balloons, icon and visibility
+    /// changes are made on the form's thread.
+    private void ProcessNotification(string szMessage)
+    {
+      if (InvokeRequired)
+      {
+        BeginInvoke(new ProcessNotificationDelegate(ProcessNotification), szMessage);
+        return;
+      }
 
       /*
        * Extract strings 
@@ -284,7 +298,8 @@ namespace SiENotifier
       {
         string processName = subStrings[1] + ":" + subStrings[2];
 
-        HandleTrustedDeviceConnectedEvent(processName);
+        // The tool's wait runs off the UI thread.
+        new Thread(delegate() { HandleTrustedDeviceConnectedEvent(processName); }).Start();
 
         ShowBaloonMessage = false;
       }
@@ -360,8 +375,6 @@ namespace SiENotifier
 
         message.ShowMessage(ref notifyIcon1, data);
       }
-
-      return 0;
     }
 
     private void BlinkSysTrayIcon()
@@ -400,7 +413,8 @@ namespace SiENotifier
     /// 
     private void swapIcons()
     {
-      if ((string)notifyIcon1.Tag == "YES")
+      // A Tag holding the trial reminder's time counts as "YES": the blink takes the Tag back.
+      if ((notifyIcon1.Tag as string) != "NO")
       {
         notifyIcon1.Icon = Properties.Resources.transparent_icon;
         notifyIcon1.Tag = "NO";

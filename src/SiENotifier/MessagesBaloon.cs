@@ -114,12 +114,11 @@ namespace SiENotifier {
 			TimeSpan timeIntervalBetween = TimeSpan.FromHours( 6 );
 			DateTime lastTrialInformation;
 			try {
-				// A null or non-DateTime Tag throws and falls back to now. The first call
-				// therefore shows nothing, and a reminder can only appear 6 hours after that.
 				lastTrialInformation = (DateTime)_ni.Tag;
 			} catch (Exception) {
-
-				lastTrialInformation = DateTime.Now;
+				// A Tag holding no time (null, or Form1's blink flag) means no reminder was
+				// shown yet, so the first call shows one.
+				lastTrialInformation = DateTime.MinValue;
 			}
 
 			if (lastTrialInformation.Add(timeIntervalBetween) <= DateTime.Now) {
