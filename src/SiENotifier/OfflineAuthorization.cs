@@ -297,6 +297,14 @@ namespace SiENotifier
                 }
                 catch (Exception)
                 {
+                    // Mono's shell execute hands no URI on; there the desktop's handler is xdg-open.
+                    try
+                    {
+                        System.Diagnostics.Process.Start("xdg-open", "\"" + mailTo + "\"");
+                    }
+                    catch (Exception)
+                    {
+                    }
                 }
             }
         }
