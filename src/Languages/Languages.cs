@@ -71,7 +71,7 @@ namespace Languages
                 return languageFile;
             }
             string fileName = languageFile;
-            fileName = Application.ExecutablePath; // This is your app
+            fileName = AppDomain.CurrentDomain.BaseDirectory; // This is your app's folder
             int index = fileName.LastIndexOf(Path.DirectorySeparatorChar);
             if (index >= 0)
             {
