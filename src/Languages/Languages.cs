@@ -71,7 +71,7 @@ namespace Languages
                 return languageFile;
             }
             string fileName = languageFile;
-            fileName = AppDomain.CurrentDomain.BaseDirectory; // This is your app's folder
+            fileName = typeof(LanguagesManager).Assembly.Location; // This is your app
             int index = fileName.LastIndexOf(Path.DirectorySeparatorChar);
             if (index >= 0)
             {
