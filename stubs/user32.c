@@ -78,26 +78,30 @@ int PostMessage(int hWnd, unsigned int msg, long wParam, long lParam)
 static struct { void *hwnd; int index; int value; } longs[64];
 static int longCount;
 
+static int find(void *hwnd, int index)
+{
+    int i = 0;
+    while (i < longCount && (longs[i].hwnd != hwnd || longs[i].index != index))
+        i++;
+    return i;
+}
+
 int GetClassLong(void *hwnd, int index)
 {
-    for (int i = 0; i < longCount; i++)
-        if (longs[i].hwnd == hwnd && longs[i].index == index)
-            return longs[i].value;
-    return 0;
+    int i = find(hwnd, index);
+    return i < longCount ? longs[i].value : 0;
 }
 
 int SetClassLong(void *hwnd, int index, int value)
 {
-    int i, old = GetClassLong(hwnd, index);
-    for (i = 0; i < longCount; i++)
-        if (longs[i].hwnd == hwnd && longs[i].index == index)
-            break;
-    if (i == longCount && longCount < 64)
+    int i = find(hwnd, index), old = i < longCount ? longs[i].value : 0;
+    if (i == longCount) {
+        if (longCount == 64)
+            return old;
         longCount++;
-    if (i < longCount) {
         longs[i].hwnd = hwnd;
         longs[i].index = index;
-        longs[i].value = value;
     }
+    longs[i].value = value;
     return old;
 }
