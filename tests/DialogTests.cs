@@ -94,8 +94,7 @@ namespace SiENotifier.Tests
         public void Mail_to_the_administrator_carries_the_selected_device_and_its_code()
         {
             string bin = Notifier.TempFolder(), mails = Path.Combine(bin, "mails"), path = Environment.GetEnvironmentVariable("PATH");
-            File.WriteAllText(Path.Combine(bin, "xdg-open"), "#!/bin/sh\necho \"$1\" >> '" + mails + "'\n");
-            System.Diagnostics.Process.Start("chmod", "+x " + Path.Combine(bin, "xdg-open")).WaitForExit();
+            Notifier.WriteScript(Path.Combine(bin, "xdg-open"), "echo \"$1\" >> '" + mails + "'");
             Environment.SetEnvironmentVariable("PATH", bin + ":" + path);
             OfflineAuthorization dialog = Open();
             try

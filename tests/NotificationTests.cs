@@ -154,8 +154,7 @@ namespace SiENotifier.Tests
             string folder = Path.Combine(Notifier.TempFolder(), "C:");
             Directory.CreateDirectory(folder);
             string tool = Path.Combine(folder, "tdtool"), arguments = Path.Combine(folder, "arguments");
-            File.WriteAllText(tool, "#!/bin/sh\necho \"$@\" > '" + arguments + "'\nexit 3\n");
-            System.Diagnostics.Process.Start("chmod", "+x " + tool).WaitForExit();
+            Notifier.WriteScript(tool, "echo \"$@\" > '" + arguments + "'\nexit 3");
 
             notifier.Send("sie_td_app:" + tool);
             Assert.Equal(app + " - TrustedDevice enabled|" + app + " - TrustedDevice enabled", notifier.NextBalloon(20000));

@@ -54,6 +54,13 @@ namespace SiENotifier.Tests
             return folder;
         }
 
+        /// <summary>Writes an executable shell script.</summary>
+        public static void WriteScript(string path, string body)
+        {
+            File.WriteAllText(path, "#!/bin/sh\n" + body + "\n");
+            Process.Start("chmod", "+x " + path).WaitForExit();
+        }
+
         public static void Main()
         {
             typeof(Program).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { new string[0] });
