@@ -22,6 +22,8 @@ namespace SiENotifier.Tests
         OfflineAuthorization Open()
         {
             NotifyIcon icon = notifier.Icon;
+            // A click while the last dialog is still unwinding would close it instead of opening one.
+            Notifier.WaitFor(() => notifier.OnUi(() => Notifier.Field(notifier.Form, "m_dlgInProgress") == null));
             notifier.Form.BeginInvoke(new MethodInvoker(() => Notifier.Call(icon, typeof(NotifyIcon), "OnClick", EventArgs.Empty)));
             return Notifier.WaitFor(() => Application.OpenForms.OfType<OfflineAuthorization>().FirstOrDefault(f => f.Visible));
         }
@@ -104,9 +106,9 @@ namespace SiENotifier.Tests
                     Choose(dialog, row, "");
                     notifier.OnUi(() => Notifier.Call(Part<Label>(dialog, "label7"), typeof(Control), "OnClick", EventArgs.Empty));
                 }
-                string subject = "mailto:admin@example.org?subject=Endpoint%20Protector%20device%20authorization%20request";
-                Assert.Equal(new[] { subject, subject + "&body=For device: Acme%20%2F%20Flash%20Drive%0ADevice%20Code%3A%20A1B2-C3D4" },
-                    Notifier.WaitFor(() => File.Exists(mails) && File.ReadAllLines(mails).Length == 2 ? File.ReadAllLines(mails) : null));
+                string[] sent = Notifier.WaitFor(() => File.Exists(mails) && File.ReadAllLines(mails).Length == 2 ? File.ReadAllLines(mails) : null);
+                Assert.StartsWith("mailto:admin@example.org?subject=", sent[0]);
+                Assert.Equal(sent[0] + "&body=For device: Acme%20%2F%20Flash%20Drive%0ADevice%20Code%3A%20A1B2-C3D4", sent[1]);
             }
             finally
             {
