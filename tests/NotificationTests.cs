@@ -128,7 +128,9 @@ namespace SiENotifier.Tests
             object active = Notifier.Field(notifier.Form, "iconActive");
             notifier.Send("sie_get_rights:1");
             Notifier.WaitFor(() => notifier.OnUi(() => notifier.Icon.Icon != active), 1500);
-            Thread.Sleep(2500);
+            System.Timers.Timer big = (System.Timers.Timer)Notifier.Field(notifier.Form, "bigBlinkTimer");
+            Notifier.WaitFor(() => notifier.OnUi(() => !big.Enabled), 5000);
+            Thread.Sleep(500);
             Assert.Same(active, notifier.OnUi(() => notifier.Icon.Icon));
         }
 
