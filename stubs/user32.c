@@ -1,6 +1,7 @@
 /* Stand-in for Windows' user32.dll (built as libuser32.so): the window-message calls the
  * notifier makes, on an X display. Mono's Windows Forms turns a ClientMessage of type
- * _SWF_PostMessageAtom into a message for the window's WndProc. */
+ * _SWF_PostMessageAtom into a message for the window's WndProc. A window that goes away
+ * during a broadcast is skipped. */
 #include <X11/Xlib.h>
 #include <pthread.h>
 
@@ -43,6 +44,13 @@ static void post(Window window, Atom type, unsigned int msg, long wParam, long l
     XSendEvent(display, window, False, 0, &event);
 }
 
+static int (*previous)(Display *, XErrorEvent *);
+
+static int skip_gone(Display *d, XErrorEvent *error)
+{
+    return error->error_code == BadWindow ? 0 : previous(d, error);
+}
+
 static void broadcast(Window parent, Atom type, unsigned int msg, long wParam, long lParam)
 {
     Window root, up, *children = NULL;
@@ -63,11 +71,15 @@ int PostMessage(int hWnd, unsigned int msg, long wParam, long lParam)
     pthread_mutex_lock(&lock);
     if (open_display()) {
         Atom type = XInternAtom(display, "_SWF_PostMessageAtom", False);
-        if (hWnd == HWND_BROADCAST)
+        if (hWnd == HWND_BROADCAST) {
+            previous = XSetErrorHandler(skip_gone);
             broadcast(DefaultRootWindow(display), type, msg, wParam, lParam);
-        else
+            XSync(display, False);
+            XSetErrorHandler(previous);
+        } else {
             post((Window)(unsigned int)hWnd, type, msg, wParam, lParam);
-        XSync(display, False);
+            XSync(display, False);
+        }
         ok = 1;
     }
     pthread_mutex_unlock(&lock);
