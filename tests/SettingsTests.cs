@@ -81,14 +81,18 @@ namespace SiENotifier.Tests
             File.WriteAllText(Path.Combine(folder, "List.xml"), "<Languages>" +
                 "<Language><tld>b</tld><name>Base</name><filename>languages/test/Base.xml</filename></Language>" +
                 "<Language><tld>m</tld><name>Missing</name><filename>languages/test/None.xml</filename></Language>" +
-                "<Language><tld>p</tld><name>Partial</name><filename>languages/test/Partial.xml</filename></Language></Languages>");
-            File.WriteAllText(Path.Combine(folder, "Base.xml"), "<language><group name=\"G\"><item name=\"a\">base a</item><item name=\"b\">base b [APPNAME]</item></group></language>");
+                "<Language><tld>p</tld><name>Partial</name><filename>languages/test/Partial.xml</filename><default>Yes</default></Language></Languages>");
+            File.WriteAllText(Path.Combine(folder, "Base.xml"), "<language><group name=\"G\"><item name=\"a\">base a</item><item name=\"b\">base b [APPNAME]</item><item name=\"b\">again</item></group></language>");
             File.WriteAllText(Path.Combine(folder, "Partial.xml"), "<language><group name=\"G\"><item name=\"a\">partial a</item></group></language>");
             try
             {
                 manager.m_LanguagesListFilename = Path.Combine(folder, "List.xml");
+                new LiveUpdaterRegistry().SetLanguageIndex(5);
                 manager.Refresh();
                 Assert.Equal(new[] { "Base", "Partial" }, manager.GetLanguages().Cast<LanguagesItem>().Select(l => l.Name));
+                // No valid stored choice: the entry marked default is chosen.
+                Assert.Equal(1, manager.GetCurrentLang());
+                Assert.Equal("p", manager.GetSelectedLang());
                 Assert.True(manager.ChangeLanguage(1));
 
                 Assert.Equal("partial a", manager.Translate("G", "a", "default a"));

@@ -142,9 +142,16 @@ namespace Languages
         }
 
 
+        /// <summary>
+        /// The tld of the entry at the current position in m_Languages, or null when that position
+        /// holds no entry.
+        /// </summary>
         public string GetSelectedLang()
         {
-            return GetLangName(this.GetCurrentLang());
+            int idx = this.GetCurrentLang();
+            if (idx >= 0 && idx < m_Languages.Count)
+                return ((LanguagesFile)m_Languages[idx]).m_tld;
+            return null;
         }
 
 
@@ -185,11 +192,12 @@ namespace Languages
                 return;
             }
 
-            TextReader tr = File.OpenText(m_LanguagesListFilename);
             XmlDocument doc = new XmlDocument();
             // No external DTDs or entities are fetched while loading.
             doc.XmlResolver = null;
-            doc.Load(tr);
+            // The reader is closed even when the file does not parse.
+            using (TextReader tr = File.OpenText(m_LanguagesListFilename))
+                doc.Load(tr);
 
             XmlNodeList languageslist = doc.GetElementsByTagName("Language");
             int defaultlang = ProjectSettings.GetDefaultLanguageIndex; //if the stored language is not valid, use this index.
@@ -239,10 +247,10 @@ namespace Languages
                             break;
 
                         case "default":
+                            // The default is the position the entry takes in m_Languages.
                             if (node.FirstChild.Value == "Yes")
                             {
-                                defaultlang = index;
-                                ++index;
+                                defaultlang = m_Languages.Count;
                             }
                             break;
                     }
@@ -256,7 +264,6 @@ namespace Languages
                     AddLanguage(langfile.m_Index, langfile.m_Filename, langfile.m_Name, langfile.m_tld);
                 }
             }
-            tr.Close();
 
 
             LiveUpdaterRegistry reg = new LiveUpdaterRegistry();
@@ -296,13 +303,14 @@ namespace Languages
             }
 
             LanguagesFile obj = (LanguagesFile)m_Languages[idx];
-            TextReader tr = File.OpenText(obj.m_Filename);
             XmlDocument doc = new XmlDocument();
             doc.XmlResolver = null;
-            doc.Load(tr);
+            using (TextReader tr = File.OpenText(obj.m_Filename))
+                doc.Load(tr);
 
             // Keys are "group.item", e.g. <group name="format"><item name="notsupported"> gives
-            // "format.notsupported". An item with no text maps to "".
+            // "format.notsupported". An item with no text maps to "", and a repeated key keeps its
+            // first value.
             XmlNodeList xmlGroups = doc.GetElementsByTagName("group");
             string groupName = "";
 
@@ -326,7 +334,10 @@ namespace Languages
                         {
                             if (attr.Name == "name")
                             {
-                                m_DefaultLanguageItems.Add(groupName + "." + attr.Value, item.FirstChild != null ? item.FirstChild.Value : "");
+                                if (m_DefaultLanguageItems.ContainsKey(groupName + "." + attr.Value) == false)
+                                {
+                                    m_DefaultLanguageItems.Add(groupName + "." + attr.Value, item.FirstChild != null ? item.FirstChild.Value : "");
+                                }
                                 break;
                             }
                         }
@@ -338,7 +349,6 @@ namespace Languages
                     item = item.NextSibling;
                 }
             }
-            tr.Close();
             return true;
         }
 
@@ -361,10 +371,10 @@ namespace Languages
             }
 
             LanguagesFile obj = (LanguagesFile)m_Languages[idx];
-            TextReader tr = System.IO.File.OpenText(obj.m_Filename);
             XmlDocument doc = new XmlDocument();
             doc.XmlResolver = null;
-            doc.Load(tr);
+            using (TextReader tr = System.IO.File.OpenText(obj.m_Filename))
+                doc.Load(tr);
 
             XmlNodeList xmlGroups = doc.GetElementsByTagName("group");
             string groupName = "";
@@ -402,7 +412,6 @@ namespace Languages
                     item = item.NextSibling;
                 }
             }
-            tr.Close();
             return true;
         }
 
