@@ -18,17 +18,24 @@ namespace SiENotifier.Tests
             notifier.Start();
         }
 
-        [Fact]
-        public void Second_instance_says_so_and_starts_no_form()
+        /// <summary>Runs start on a thread of its own and returns the caption and text of the message box it shows.</summary>
+        static string Shown(ThreadStart start)
         {
-            Thread second = new Thread(Notifier.Main);
+            Thread second = new Thread(start);
             second.SetApartmentState(ApartmentState.STA);
             second.Start();
             SiEMessageBox box = Notifier.WaitFor(() => Application.OpenForms.OfType<SiEMessageBox>().FirstOrDefault(f => f.Visible));
-            string text = (string)box.Invoke(new Func<string>(() => ((Label)Notifier.Field(box, "MessageLabel")).Text));
+            string text = (string)box.Invoke(new Func<string>(() => box.Text + "|" + ((Label)Notifier.Field(box, "MessageLabel")).Text));
             box.BeginInvoke(new MethodInvoker(box.Close));
             Assert.True(second.Join(10000));
-            Assert.Equal("Another instance of " + Application.ExecutablePath + " is already started.", text);
+            return text;
+        }
+
+        [Fact]
+        public void Second_instance_says_so_and_starts_no_form()
+        {
+            Assert.Equal("Info|Another instance of " + Application.ExecutablePath + " is already started.", Shown(Notifier.Main));
+            Assert.Equal("Title|text", Shown(() => SiEMessageBox.Show("text", "Title", Properties.Resources.epp_main)));
         }
 
         [Fact]

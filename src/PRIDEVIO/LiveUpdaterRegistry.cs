@@ -55,8 +55,9 @@ namespace PRIDEVIO
 
             try
             {
-                // Opens the key for writing, which on HKEY_LOCAL_MACHINE needs write access; any
-                // exception is swallowed and the method reports failure.
+                // Opens the key for writing, which on HKEY_LOCAL_MACHINE needs write access. Where
+                // that is refused, the key is opened read-only, so reads still work and writes
+                // report failure.
                 sieKey = Registry.LocalMachine.OpenSubKey(ProjectSettings.BaseKeyName, true);
                 if (sieKey != null) IsOpen = true;
                 else if (create == true)
@@ -67,7 +68,15 @@ namespace PRIDEVIO
                 }
                 if (sieKey != null) IsOpen = true;
             }
-            catch (Exception) { }
+            catch (Exception)
+            {
+                try
+                {
+                    sieKey = Registry.LocalMachine.OpenSubKey(ProjectSettings.BaseKeyName, false);
+                    if (sieKey != null) IsOpen = true;
+                }
+                catch (Exception) { }
+            }
 
             return IsOpen;
         }
@@ -83,9 +92,17 @@ namespace PRIDEVIO
             if (val != null && val is string)
             {
                 // The value is parsed with the current culture, the same culture SetDate formats
-                // it with. If the culture changes between the two calls, Parse can throw, because
-                // nothing here catches it.
-                date = DateTime.Parse((string)val);
+                // it with. If the culture changes between the two calls, Parse can throw; the key
+                // is closed before the exception goes on.
+                try
+                {
+                    date = DateTime.Parse((string)val);
+                }
+                catch (Exception)
+                {
+                    Close();
+                    throw;
+                }
             }
             // Closes the key even when the value is absent; date is then left as the caller passed
             // it.

@@ -131,7 +131,8 @@ namespace PRIDEVIO {
 			LanguagesManager mLanguageManager = LanguagesManager.GetInstance();
 			SiEMessageBox smb = new SiEMessageBox(btns, MainIcon);
 
-			smb.Text = mLanguageManager.Translate("SiEMessageBox", "Caption", "Info");
+			// The caller's title, or the translated default where none is given.
+			smb.Text = String.IsNullOrEmpty(title) ? mLanguageManager.Translate("SiEMessageBox", "Caption", "Info") : title;
 			smb.OkButton.Text = mLanguageManager.Translate("SiEMessageBox", "Button", "OK");
 		
 			// A freshly built box has no owner yet, so this takes the CenterScreen branch.
@@ -142,7 +143,9 @@ namespace PRIDEVIO {
 
 			smb.MessageLabel.Text = text;
 
-			return smb.ShowDialog();
+			DialogResult result = smb.ShowDialog();
+			smb.Dispose();
+			return result;
 		}
 
 		public static DialogResult Show(string text, string title, MessageBoxButtons btns, MessageBoxIcon icn, bool isDeleting, Icon MainIcon)
@@ -166,7 +169,9 @@ namespace PRIDEVIO {
 
 			smb.NoButton.Text = mLanguageManager.Translate("SiEMessageBox", "No", "No");
 			smb.MessageLabel.Text = text;
-			return smb.ShowDialog();
+			DialogResult result = smb.ShowDialog();
+			smb.Dispose();
+			return result;
 		}
 
 		public static DialogResult Show(string text, Icon MainIcon)
