@@ -17,6 +17,8 @@ namespace SiENotifier
   {
     private Icon iconActive = Properties.Resources.epp_main;
     private Icon iconInactive = Properties.Resources.epp_tray_no;
+    // The icon of the network state; a blink ends on it.
+    private Icon iconNetwork;
 
     #region Native
     [DllImport("user32.dll", CharSet = CharSet.Auto, SetLastError = true)]
@@ -168,7 +170,7 @@ namespace SiENotifier
       notifyIcon1.Tag = "YES";
         notifyIcon1.Click += new EventHandler(notifyIcon1_Click);
 
-        notifyIcon1.Icon = iconActive;
+        notifyIcon1.Icon = iconNetwork = iconActive;
 
 
       factory.Register<NullMessage>("");
@@ -349,11 +351,11 @@ namespace SiENotifier
       {
         if (subStrings[1].Equals("1"))
         {
-          notifyIcon1.Icon = iconActive;
+          notifyIcon1.Icon = iconNetwork = iconActive;
         }
         else if (subStrings[1].Equals("0"))
         {
-          notifyIcon1.Icon = iconInactive;
+          notifyIcon1.Icon = iconNetwork = iconInactive;
         }
       }
 
@@ -381,12 +383,15 @@ namespace SiENotifier
     {
       bigBlinkTimer.Interval = 2000;
 
+      // A request during a blink restarts it; the handlers are not added a second time.
+      bigBlinkTimer.Elapsed -= new ElapsedEventHandler(bigBlinkTimer_Elapsed);
       bigBlinkTimer.Elapsed += new ElapsedEventHandler(bigBlinkTimer_Elapsed);
       bigBlinkTimer.Enabled = true;
       bigBlinkTimer.Start();
 
       smallBlinkTimer.Interval = 380 / 2;
       smallBlinkTimer.Enabled = true;
+      smallBlinkTimer.Elapsed -= new ElapsedEventHandler(smallBlinkTimer_Elapsed);
       smallBlinkTimer.Elapsed += new ElapsedEventHandler(smallBlinkTimer_Elapsed);
       smallBlinkTimer.Start();
     }
@@ -404,7 +409,7 @@ namespace SiENotifier
       smallBlinkTimer.Elapsed -= new ElapsedEventHandler(smallBlinkTimer_Elapsed);
       bigBlinkTimer.Elapsed -= new ElapsedEventHandler(bigBlinkTimer_Elapsed);
 
-      notifyIcon1.Icon = iconActive;
+      notifyIcon1.Icon = iconNetwork;
     }
 
     ///
@@ -421,7 +426,7 @@ namespace SiENotifier
       }
       else if ((string)notifyIcon1.Tag == "NO")
       {
-        notifyIcon1.Icon = iconActive;
+        notifyIcon1.Icon = iconNetwork;
         notifyIcon1.Tag = "YES";
       }
     }

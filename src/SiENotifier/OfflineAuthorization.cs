@@ -50,8 +50,8 @@ namespace SiENotifier
 
             Screen screen = Screen.PrimaryScreen;
             // Places the form at the bottom-right with a 20 px margin. For example, a 1920x1040
-            // working area and a 320x458 form give (1580, 562).
-            this.Location = new System.Drawing.Point(screen.WorkingArea.Right - Size.Width - 20, screen.WorkingArea.Height - Size.Height - 20);
+            // working area at (0, 0) and a 320x458 form give (1580, 562).
+            this.Location = new System.Drawing.Point(screen.WorkingArea.Right - Size.Width - 20, screen.WorkingArea.Bottom - Size.Height - 20);
 
             this.listViewDevices.HeaderStyle = ColumnHeaderStyle.None;
 
