@@ -101,14 +101,15 @@ namespace SiENotifier.Tests
             OfflineAuthorization dialog = Open();
             try
             {
-                foreach (int row in new[] { 5, 0 })
+                foreach (int row in new[] { 5, 0, 2 })
                 {
                     Choose(dialog, row, "");
                     notifier.OnUi(() => Notifier.Call(Part<Label>(dialog, "label7"), typeof(Control), "OnClick", EventArgs.Empty));
                 }
-                string[] sent = Notifier.WaitFor(() => File.Exists(mails) && File.ReadAllLines(mails).Length == 2 ? File.ReadAllLines(mails) : null);
+                string[] sent = Notifier.WaitFor(() => File.Exists(mails) && File.ReadAllLines(mails).Length == 3 ? File.ReadAllLines(mails) : null);
                 Assert.StartsWith("mailto:admin@example.org?subject=", sent[0]);
                 Assert.Equal(sent[0] + "&body=For device: Acme%20%2F%20Flash%20Drive%0ADevice%20Code%3A%20A1B2-C3D4", sent[1]);
+                Assert.Equal(sent[0] + "&body=For device: NetWorks%20%2F%20Ethernet%20Adapter%0ADevice%20Code%3A%20F3A4-B5C6", sent[2]);
             }
             finally
             {

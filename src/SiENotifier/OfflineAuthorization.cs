@@ -233,7 +233,8 @@ namespace SiENotifier
                 UsbDevice2 selectedDevice = (UsbDevice2)e.Item.Tag;
                 this.textBoxAdminCode.Text = selectedDevice.deviceString;
                 // The field order here must match the indexes read in label7_Click: 0 is the
-                // device string, 4 the vendor name and 5 the product name.
+                // device string, the third last the vendor name and the second last the product
+                // name, since a serial number such as a network adapter's may hold ':'.
                 this.selectedDeviceCode = new StringBuilder(selectedDevice.deviceString).Append(':').Append(selectedDevice.vendorId).Append(':').Append(selectedDevice.productId).Append(':').Append(selectedDevice.serialNumber).Append(':').Append(selectedDevice.vendorName).Append(':').Append(selectedDevice.productName).Append(':').Append(selectedDevice.deviceType).ToString();
             }
             else
@@ -273,15 +274,15 @@ namespace SiENotifier
                     String deviceCode = this.selectedDeviceCode;
                     char[] delimiterChars = { ':' };
                     string[] parts = deviceCode.Split(delimiterChars);
-                    // At least 6 parts are needed because indexes 4 and 5 are read. Otherwise the
+                    // At least 6 parts are needed for the names, counted from the end. Otherwise the
                     // mail has a subject but no body.
                     if (parts.Length >= 6)
                     {
                         mailTo.Append("&body=");
                         mailTo.Append("For device: ");
-                        mailTo.Append(Uri.EscapeDataString(parts[4]));
+                        mailTo.Append(Uri.EscapeDataString(parts[parts.Length - 3]));
                         mailTo.Append(Uri.EscapeDataString(" / "));
-                        mailTo.Append(Uri.EscapeDataString(parts[5]));
+                        mailTo.Append(Uri.EscapeDataString(parts[parts.Length - 2]));
                         // The newline is sent escaped as %0A so it survives inside the mailto URI.
                         mailTo.Append(Uri.EscapeDataString("\n"));
                         mailTo.Append(Uri.EscapeDataString("Device Code: "));
